@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+public interface IRegisteredComponent
+{
+    Type GetRegisteredComponentBaseClassType();
+}

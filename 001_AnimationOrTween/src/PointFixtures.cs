@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PointFixtures : MonoBehaviour {
+	
+	private bool isPositionOccupied;
+}
