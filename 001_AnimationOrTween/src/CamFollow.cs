@@ -46,8 +46,8 @@ public class CamFollow : MonoBehaviour
         pos.x = target.position.x + errorPos;
         pos.z = target.position.z + errorPos;
         // While sliding the height offset is dropped so the camera sits at the target's own
-        // height; this needs a NewPlayer component on the target.
-        if (target.GetComponent<NewPlayer>().slide)
+        // height; this needs a NewPlayerTest component on the target.
+        if (target.GetComponent<NewPlayerTest>().slide)
         {
             pos.y = target.position.y;
         }

@@ -1074,7 +1074,7 @@ public class GameManager : MonoBehaviour {
                 gameTemplate.GoldenBootsUpgradeValue += 15000;
             }
             gameTemplate.GoldenBootsPowerUpTime += 3;
-            GBL.GOLDENBOOTS_OFF_TIME = gameTemplate.GoldenBootsPowerUpTime;
+            GBL.GOLDENBOOTS_POWER_UP_TIME = gameTemplate.GoldenBootsPowerUpTime;
             json.WriteJsonData(gameTemplate);
             SetUpgradesInfo(true, upgradeVal);
         }
@@ -1598,7 +1598,7 @@ public class GameManager : MonoBehaviour {
         GBL.INVISIBLE_POWER_UP_TIME = gameTemplate.InvisiblePowerUpTime;
         GBL.DOUBLECOINS_POWER_UP_TIME = gameTemplate.DoubleCoinsPowerUpTime;
         GBL.JETPACK_POWER_UP_TIME = gameTemplate.JetpackPowerUpTime;
-        GBL.GOLDENBOOTS_OFF_TIME = gameTemplate.GoldenBootsPowerUpTime;
+        GBL.GOLDENBOOTS_POWER_UP_TIME = gameTemplate.GoldenBootsPowerUpTime;
         //Misc
         GBL.SHIELD_OFF_VALUE = gameTemplate.ShieldOffValue;
         GBL.SCORE_MULTIPLIER = gameTemplate.ScoreMultiplier;

@@ -202,9 +202,9 @@ public class Missions: MonoBehaviour {
                 // progress made before the switch does not count.
                 SetMissionPropertyInitValues();
             }
-            // Clearing IS_PLAYING first makes the state save run only once per game over.
-            if (GBL.GAME_OVER && GBL.IS_PLAYING) {
-                GBL.IS_PLAYING = false;
+            // Clearing isSetProCalled first makes the state save run only once per game over.
+            if (GBL.GAME_OVER && isSetProCalled) {
+                isSetProCalled = false;
                 SetPropertyStateValue();
             }
             yield return new WaitForSeconds(1);
