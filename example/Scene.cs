@@ -243,7 +243,7 @@ public static class Scene
 				if (v != 0) Add("Point", bus, -Lane, 0, 10);
 			}
 		}
-		fix.powerUps = new[] { Add("PowerUpPoint", r, 0, 1, 12).transform, Add("PowerUpPoint", r, 0, 1, 32).transform };
+		fix.powerUps = tutorial ? new Transform[0] : new[] { Add("PowerUpPoint", r, 0, 1, 12).transform, Add("PowerUpPoint", r, 0, 1, 32).transform };
 		Box(Add("Next", r, 0, 0, 20), new Vector3(0, 6, 0), new Vector3(5, 12, 1), true).gameObject.AddComponent<Remove>();
 		Block(r, "Pit", -Lane, 17, Low, null);
 		Block(r, "Drainage", Lane, 17, Low, "Drainage");

@@ -15,10 +15,15 @@ using Xunit;
 public abstract class Game : IDisposable
 {
 	public const string AdText = "1|Chase Day|Double coins all day|http://ads.example/chase";
-	static readonly TcpListener proxy = StartProxy();
+	static readonly TcpListener proxy;
 	protected readonly StringWriter log = new StringWriter();
 	readonly TextWriter console = Console.Out;
 	protected readonly string data = Path.Combine(Path.GetTempPath(), "cityrunner-tests", Guid.NewGuid().ToString("N"));
+
+	static Game()
+	{
+		proxy = StartProxy();
+	}
 
 	protected Game()
 	{

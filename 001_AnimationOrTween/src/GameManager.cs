@@ -209,7 +209,7 @@ public class GameManager : MonoBehaviour {
 
         foreach (FacebookUser user in users)
         {
-            if (user.id != "ME")
+            if (user.id != me.id)
             {
                 friendsScoreValues.Add(user.score);
             }
@@ -1585,6 +1585,7 @@ public class GameManager : MonoBehaviour {
         GBL.TIME = 0;
         GBL.COINS = 0;
         GBL.COINS_VALUE = 0;
+        GBL.POWERUP_USED = 0;
         GBL.IS_MAGNET_ON = false;
         GBL.IS_BOOST_ON = false;
         GBL.IS_INVISIBLE_ON = false;

@@ -279,6 +279,7 @@ public class NewPlayerTest : MonoBehaviour {
 			if (slide) {
 				animation.CrossFade("SlideEnd");
 				PlayRunAnimation();
+				slide = false;
 			}
 		}
 		

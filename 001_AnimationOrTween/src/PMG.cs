@@ -247,8 +247,8 @@ public class PMG : MonoBehaviour {
 				coinPos.x = 1.4f;		//move right
 			}
 			
-			//get the difference between the two lanes.
-			float d = coinPos.x - f;
+			//get the difference between the two lanes, to a tenth as the lanes lie.
+			float d = Mathf.Round((coinPos.x - f) * 10f) / 10f;
 			if(d == -1.4f) {
 				coinPos.x += .7f;
 				JetPackCoinPlacement();

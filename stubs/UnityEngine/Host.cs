@@ -269,10 +269,10 @@ namespace UnityEngine
 			GameObject go = new GameObject(src.name);
 			go.tag = src.tag;
 			go._active = src._active;
+			if (parent != null) go.transform.parent = parent;
 			go.transform.localPosition = src.transform.localPosition;
 			go.transform.localRotation = src.transform.localRotation;
 			go.transform.localScale = src.transform.localScale;
-			if (parent != null) go.transform.parent = parent;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			foreach (Component c in src.components)

@@ -96,17 +96,18 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 		/// <summary>This object and its children, inactive ones left out.</summary>
-		public T[] GetComponentsInChildren<T>() where T : class
+		public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
 		{
 			List<T> list = new List<T>();
-			Collect(this, list);
+			Collect(this, list, includeInactive);
 			return list.ToArray();
 		}
-		static void Collect<T>(GameObject go, List<T> list) where T : class
+		static void Collect<T>(GameObject go, List<T> list, bool includeInactive) where T : class
 		{
-			if (!go.activeInHierarchy) return;
+			if (!includeInactive && !go.activeInHierarchy) return;
 			foreach (Component c in go.components) if (c is T && !c.destroyed) list.Add(c as T);
-			foreach (Transform t in go.transform.children.ToArray()) Collect(t.gameObject, list);
+			foreach (Transform t in go.transform.children.ToArray()) Collect(t.gameObject, list, includeInactive);
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -144,6 +145,7 @@ namespace UnityEngine
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
