@@ -238,9 +238,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
 	/// <summary>Copies an object with its children and components, as Instantiate does.</summary>
 	static class Cloner
 	{
@@ -294,7 +291,7 @@ namespace UnityEngine
 		{
 			for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+					if (f.IsPublic && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
 						f.SetValue(dst, Map(f.GetValue(src), map));
 			if (src is Behaviour) ((Behaviour)dst).enabled = ((Behaviour)src).enabled;
 			if (src is Collider) ((Collider)dst).enabled = ((Collider)src).enabled;

@@ -45,7 +45,6 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;

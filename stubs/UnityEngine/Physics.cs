@@ -87,8 +87,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics
@@ -114,7 +112,7 @@ namespace UnityEngine
 				bool inside = origin.x > min.x && origin.x < max.x && origin.y > min.y && origin.y < max.y && origin.z > min.z && origin.z < max.z;
 				if (inside || tmin > best) continue;
 				best = tmin;
-				hitInfo = new RaycastHit { collider = c, point = origin + d * tmin, distance = tmin };
+				hitInfo = new RaycastHit { collider = c };
 			}
 			return hitInfo.collider != null;
 		}
