@@ -70,6 +70,16 @@ public abstract class Game : IDisposable
 
 	protected CityRunnerDataTemplate Saved { get { return new JsonFxCityRunner().ReadJsonData(); } }
 
+	/// <summary>Changes the saved game data of a player past the tutorial; the next Launch() reads it.</summary>
+	protected static void Save(Action<CityRunnerDataTemplate> change)
+	{
+		JsonFxCityRunner json = new JsonFxCityRunner();
+		CityRunnerDataTemplate t = json.ReadJsonData();
+		t.IsTutorialOn = false;
+		change(t);
+		json.WriteJsonData(t);
+	}
+
 	/// <summary>Writes the Facebook stand-in's account file and points the setting at it.</summary>
 	protected void SignIn(string json)
 	{

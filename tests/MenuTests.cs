@@ -32,13 +32,7 @@ public class MenuTests : Game
 	[Fact]
 	public void StatsShowBestAndLifetime()
 	{
-		CityRunnerDataTemplate t = Saved;
-		t.BestScore = 420;
-		t.LongestDistance = 380;
-		t.HighestCoins = 40;
-		t.LifetimeDistance = 900;
-		t.LifetimeCoins = 95;
-		new JsonFxCityRunner().WriteJsonData(t);
+		Save(t => { t.BestScore = 420; t.LongestDistance = 380; t.HighestCoins = 40; t.LifetimeDistance = 900; t.LifetimeCoins = 95; });
 		Launch();
 		Do("OnStats");
 		Assert.Equal("420\n\n380\n\n40", Text("BestRunInfo"));

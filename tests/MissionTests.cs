@@ -11,7 +11,7 @@ public class MissionTests : Game
 	void LaunchFresh(Action<CityRunnerDataTemplate> change)
 	{
 		PlayerPrefs.SetString("CompletedAchievments", "");
-		Ahead.Save(change);
+		Save(change);
 		Launch();
 	}
 

@@ -6,7 +6,7 @@ public class ObstacleTests : Game
 	[Fact]
 	public void JumpOverABarrierThenAPitFallShowsTheSequenceThenTheGameOverPanelAndSavesTheRun()
 	{
-		Ahead.Save(t => { t.TotalCoins = 100; t.LifetimeCoins = 50; t.LifetimeDistance = 1000; t.BestScore = 10; });
+		Save(t => { t.TotalCoins = 100; t.LifetimeCoins = 50; t.LifetimeDistance = 1000; t.BestScore = 10; });
 		Launch();
 		Do("OnPlay");
 		Ahead.Spawn("Coin", "Coin", 4, -1.4f);
@@ -80,7 +80,7 @@ public class ObstacleTests : Game
 	[Fact]
 	public void InvisibleTurnsObstacleCollidersOffUntilItEnds()
 	{
-		Ahead.Save(t => t.InvisiblePowerUpTime = 3);
+		Save(t => t.InvisiblePowerUpTime = 3);
 		Launch();
 		Do("OnPlay", "wait 1");
 		Ahead.PowerUps("Invisible");

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Places pool objects in front of the runner and changes the saved game data.</summary>
+/// <summary>Places pool objects in front of the runner.</summary>
 static class Ahead
 {
 	public static Transform Spawn(string pool, string prefab, float dz, float x = 0, float y = 1)
@@ -16,15 +16,6 @@ static class Ahead
 	{
 		PoolManager.Pools["Powerup"].DespawnAll();
 		foreach (string name in names) Spawn("Powerup", name, 1);
-	}
-
-	public static void Save(Action<CityRunnerDataTemplate> change)
-	{
-		JsonFxCityRunner json = new JsonFxCityRunner();
-		CityRunnerDataTemplate t = json.ReadJsonData();
-		t.IsTutorialOn = false;
-		change(t);
-		json.WriteJsonData(t);
 	}
 
 	public static int TrailCoins()
@@ -73,7 +64,7 @@ public class PowerUpTests : Game
 	[Fact]
 	public void BoostDoubleCoinsAndGoldenBootsEachEndOnTheirOwnTime()
 	{
-		Ahead.Save(t => { t.BoostPowerUpTime = 2; t.DoubleCoinsPowerUpTime = 4; t.GoldenBootsPowerUpTime = 6; });
+		Save(t => { t.BoostPowerUpTime = 2; t.DoubleCoinsPowerUpTime = 4; t.GoldenBootsPowerUpTime = 6; });
 		Launch();
 		Do("OnPlay", "wait 1");
 		Ahead.PowerUps("Boost", "DoubleCoin", "GoldenBoots");
@@ -115,7 +106,7 @@ public class PowerUpTests : Game
 	[Fact]
 	public void ScoreBoosterAddsFiveAndHeadStartFliesTwentySeconds()
 	{
-		Ahead.Save(t => { t.ScoreBoosterCount = 1; t.HeadStartCount = 1; });
+		Save(t => { t.ScoreBoosterCount = 1; t.HeadStartCount = 1; });
 		Launch();
 		Do("OnPlay");
 		Assert.True(Shown("ScoreBoosterButton") && Shown("HeadStartButton"));

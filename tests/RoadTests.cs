@@ -15,19 +15,10 @@ public class RoadTests : Game
 		Do("OnPlay", "wait 1");
 	}
 
-	Transform Spawn(string pool, string prefab, float x, float ahead)
-	{
-		SpawnPool p = PoolManager.Pools[pool];
-		return p.Spawn(p.prefabs[prefab], new Vector3(x, 1, Runner.transform.position.z + ahead), Quaternion.identity);
-	}
-
 	[Fact]
 	public void RoadsFollowOnAndOldOnesGoWithTheirCoinsVehiclesAndPowerUps()
 	{
-		CityRunnerDataTemplate t = Saved;
-		t.IsTutorialOn = false;
-		t.PickupSpawnDistance = 60;
-		new JsonFxCityRunner().WriteJsonData(t);
+		Save(t => t.PickupSpawnDistance = 60);
 		Launch();
 		List<Transform> roads = Scene.pmg.roadList;
 		Dictionary<Transform, List<Transform>> held = new Dictionary<Transform, List<Transform>> { { roads[0], new List<Transform>() } };
@@ -73,21 +64,21 @@ public class RoadTests : Game
 		Run();
 		GBL.SCORE_MULTIPLIER = 3;
 		int coins = GBL.COINS, pulled = GBL.MAGNET_COIN;
-		Spawn("Coin", "Coin", 0, 3);
+		Ahead.Spawn("Coin", "Coin", 3);
 		Do("wait 1");
 		Assert.Equal(coins + 6, GBL.COINS);
 		Assert.Equal(GBL.COINS.ToString(), Text("InGamePanel/Coins"));
 		GBL.IS_DOUBLECOINS_ON = true;
 		GBL.DOUBLECOINS_OFF_TIME = Time.time + 5;
-		Spawn("Coin", "Coin", 0, 3);
+		Ahead.Spawn("Coin", "Coin", 3);
 		Do("wait 1");
 		Assert.Equal(coins + 18, GBL.COINS);
 		Assert.Equal("6x", Text("InGamePanel/ScoreMultiplier"));
 		GBL.IS_DOUBLECOINS_ON = false;
-		Spawn("Powerup", "Magnet", 0, 3);
+		Ahead.Spawn("Powerup", "Magnet", 3);
 		Do("wait 1");
 		Assert.True(GBL.IS_MAGNET_ON);
-		Transform coin = Spawn("Coin", "Coin", 1.4f, 6);
+		Transform coin = Ahead.Spawn("Coin", "Coin", 6, 1.4f);
 		Do("wait 0.2");
 		Assert.Equal(pulled + 1, GBL.MAGNET_COIN);
 		Assert.Equal(coins + 24, GBL.COINS);
@@ -101,7 +92,7 @@ public class RoadTests : Game
 		GBL.COIN_COLLECT_PITCH = 5.5f;
 		GBL.COIN_COLLECT_TIME = 0;
 		float ahead = 3;
-		foreach (float gap in new[] { 0, 3, 3, 0.5f, 3 }) Spawn("Coin", "Coin", 0, ahead += gap);
+		foreach (float gap in new[] { 0, 3, 3, 0.5f, 3 }) Ahead.Spawn("Coin", "Coin", ahead += gap);
 		Do("wait 2.5");
 		string[] pitches = Regex.Matches(log.ToString(), @"play Coin \(.*pitch (\S+)\)").Select(m => m.Groups[1].Value).ToArray();
 		Assert.Equal(new[] { "6", "-1", "-0.5", "-1", "-0.5" }, pitches);

@@ -6,10 +6,7 @@ public class ShopTests : Game
 {
 	void SetCoins(int coins)
 	{
-		JsonFxCityRunner json = new JsonFxCityRunner();
-		CityRunnerDataTemplate t = json.ReadJsonData();
-		t.TotalCoins = coins;
-		json.WriteJsonData(t);
+		Save(t => t.TotalCoins = coins);
 		Launch();
 	}
 

@@ -237,7 +237,7 @@ namespace UnityEngine
 	/// <summary>No Android runtime here: the Java bridge reports each call.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
-		readonly string className;
+		protected readonly string className;
 		public AndroidJavaObject(string className, params object[] args)
 		{
 			this.className = className;
@@ -253,12 +253,11 @@ namespace UnityEngine
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		readonly string name;
-		public AndroidJavaClass(string className) : base(className) { name = className; }
+		public AndroidJavaClass(string className) : base(className) { }
 		public T GetStatic<T>(string fieldName)
 		{
-			Debug.Log("[android] " + name + "." + fieldName);
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name + "." + fieldName) : default(T);
+			Debug.Log("[android] " + className + "." + fieldName);
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + fieldName) : default(T);
 		}
 	}
 }

@@ -21,18 +21,12 @@ namespace UnityEngine
 			LocalBox(out c, out s);
 			Transform t = transform;
 			Vector3 center = t.TransformPoint(c);
-			Vector3 e = Vector3.Scale(LossyScale(t), s) * 0.5f;
+			Vector3 ls = t.lossyScale;
+			Vector3 e = Vector3.Scale(new Vector3(Math.Abs(ls.x), Math.Abs(ls.y), Math.Abs(ls.z)), s) * 0.5f;
 			Vector3 ax = t.rotation * new Vector3(e.x, 0, 0), ay = t.rotation * new Vector3(0, e.y, 0), az = t.rotation * new Vector3(0, 0, e.z);
 			Vector3 ext = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
 			min = center - ext;
 			max = center + ext;
-		}
-
-		static Vector3 LossyScale(Transform t)
-		{
-			Vector3 s = t.parent == null ? Vector3.one : LossyScale(t.parent);
-			s = Vector3.Scale(s, t.localScale);
-			return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
 		}
 
 		/// <summary>The object whose CharacterController or Rigidbody moves this collider, if any.</summary>
