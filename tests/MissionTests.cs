@@ -16,21 +16,33 @@ public class MissionTests : Game
 	}
 
 	[Fact]
-	public void GoalsSkippedForCoinsAndOneMetInARunFinishTheSetAndRaiseTheMultiplier()
+	public void GoalsSkippedForCoinsAndOneMetInARunFinishTheSetAndRaiseTheMultiplierAndKeepTheBooster()
 	{
-		LaunchFresh(t => t.TotalCoins = 2200);
+		LaunchFresh(t => { t.TotalCoins = 2200; t.ScoreBoosterCount = 1; });
 		Do("OnUpgrades", "OnMissionUpgrade Mission1");
 		Assert.Equal("Collect 500 Coins", PlayerPrefs.GetString("CompletedAchievments"));
-		Do("OnMissionUpgrade Mission2", "OnMenu", "OnPlay", "wait 1");
+		Do("OnMissionUpgrade Mission2", "OnMenu", "OnPlay", "wait 1", "OnScoreBooster");
 		Assert.Equal(0, Saved.TotalCoins);
-		Assert.Equal("1x", Text("ScoreMultiplier"));
+		Assert.Equal("6x", Text("ScoreMultiplier"));
 		Ahead.PowerUps("Magnet");
 		Do("wait 1.1");
 		Assert.True(GBL.popUp.isPopup);
 		Assert.Equal("Mission 1\n\nCollect Any One Power In A Signle Run" + Done, Text("PopUp/MessageLabel"));
 		Assert.Equal(2, Saved.ScoreMultiplier);
-		Assert.Equal("2x", Text("ScoreMultiplier"));
+		Assert.Equal("7x", Text("ScoreMultiplier"));
 		Assert.Equal(1, PlayerPrefs.GetInt("CompletedMissions"));
+		Assert.Equal("", PlayerPrefs.GetString("CompletedAchievments"));
+	}
+
+	[Fact]
+	public void CoinsSpentOnASetFinishedInARunDoNotCountForTheNextSet()
+	{
+		PlayerPrefs.SetInt("CompletedMissions", 1);
+		LaunchFresh(t => t.TotalCoins = 4500);
+		Do("OnUpgrades", "OnMissionUpgrade Mission1", "OnMissionUpgrade Mission3", "OnMenu", "OnPlay", "wait 1");
+		GBL.CAR_JUMP = 25;
+		Do("wait 2.1");
+		Assert.Equal(2, PlayerPrefs.GetInt("CompletedMissions"));
 		Assert.Equal("", PlayerPrefs.GetString("CompletedAchievments"));
 	}
 

@@ -184,8 +184,9 @@ public class Missions: MonoBehaviour {
                 // increment builds on the saved value rather than on a stale copy.
                 gameTemplate = json.ReadJsonData();
                 gameTemplate.ScoreMultiplier++;
-                GBL.SCORE_MULTIPLIER = gameTemplate.ScoreMultiplier;
+                GBL.SCORE_MULTIPLIER++;
                 gameTemplate.SpendNew = 0;
+                GBL.COIN_SPEND = 0;
                 json.WriteJsonData(gameTemplate);
                 PlayerPrefs.SetInt("CompletedMissions", runningMission + 1);
                 // Goal and progress strings belong to one mission only, so they are cleared before
