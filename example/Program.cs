@@ -24,10 +24,12 @@ public static class Program
 	}
 
 	/// <summary>Handles one typed line: NAME [OBJECT], swipe DIRECTION, wait SECONDS, alert BUTTON, show or quit.
-	/// Returns false for quit. Each line but wait is followed by one frame, so a tap takes effect.</summary>
+	/// Returns false for quit. A freshly loaded scene has its Start first, as input comes in a frame;
+	/// each line but wait is followed by one frame, so a tap takes effect.</summary>
 	public static bool Do(string line)
 	{
 		line = line.Trim();
+		Host.StartPending();
 		int space = line.IndexOf(' ');
 		string word = space < 0 ? line : line.Substring(0, space), arg = space < 0 ? "" : line.Substring(space + 1).Trim();
 		float seconds;

@@ -93,6 +93,7 @@ public static class Scene
 		gm.ScrollPanel.AddComponent<SpringPanel>();
 		Add("Grid", gm.facebookFriendsListParent.transform).AddComponent<UIGrid>();
 		gm.tutorialSprite.enabled = false;
+		gm.tutorialSprite.onFinished += tween => gm.HideTutorialSprite();
 		TweenScale timer = gm.timerProgress.gameObject.AddComponent<TweenScale>();
 		timer.from = gm.timerProgress.transform.localScale = Vector3.zero;
 		timer.enabled = false;

@@ -87,6 +87,8 @@ public class MenuTests : Game
 		Assert.Equal("[ffff00]You're Ready[-]", Text("TutorialInfo"));
 		Assert.False(GBL.IS_TUTORIAL_ON);
 		Assert.False(Saved.IsTutorialOn);
+		Do("wait 1");
+		Assert.False(Shown("TutorialSprite"));
 		string[] names = Scene.pmg.roadList.ConvertAll(r => r.GetComponent<NewPathFixture>().roadName).ToArray();
 		Assert.Equal(new[] { "TutRoad3", "TutRoad3" }, names[..2]);
 		Assert.DoesNotContain("Tut", names[2]);

@@ -152,5 +152,7 @@ public class RunTests : Game
 		Assert.False(GBL.IS_PLAYING);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(GBL.DISTANCE < 2);
+		Do("OnPlay", "wait 1", "OnPause", "OnMenuPause", "OnStats");
+		Assert.True(Shown("StatsPanel"));
 	}
 }

@@ -75,8 +75,7 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Behaviour[] all = behaviours.ToArray();
-			foreach (Behaviour b in all)
-				if (b.live && !b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
+			StartPending();
 			foreach (Behaviour b in all) if (b.live && b.started) Call(b, "FixedUpdate");
 			Physics.Step();
 			foreach (Behaviour b in all) if (b.live && b.started) Call(b, "Update");
@@ -98,6 +97,13 @@ namespace UnityEngine
 				pendingLevel = -1;
 				LoadScene(sceneLoader);
 			}
+		}
+
+		/// <summary>Start for the behaviours that have not had it, as a frame runs it before its input and updates.</summary>
+		public static void StartPending()
+		{
+			foreach (Behaviour b in behaviours.ToArray())
+				if (b.live && !b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
 		}
 
 		internal static void Destroy(Object obj, float t)
