@@ -19,6 +19,7 @@ public class ComponentTests : Game
 	{
 		FollowSmooth follow = new GameObject("Follow").AddComponent<FollowSmooth>();
 		follow.target = Runner.transform;
+		follow.transform.eulerAngles = new Vector3(0, 40, 0);
 		SideCamera side = new GameObject("Side").AddComponent<SideCamera>();
 		side.transform.position = new Vector3(7, 3, 0);
 		side.target = Runner.transform;
@@ -28,6 +29,7 @@ public class ComponentTests : Game
 		Assert.Equal(r.z - 10, f.z, 1);
 		Assert.Equal(r.y + 5, f.y, 1);
 		Assert.Equal(r.x, f.x, 1);
+		Assert.Equal(0f, follow.transform.eulerAngles.y, 1);
 		Assert.Equal(new Vector3(7, 3, r.z), side.transform.position);
 	}
 

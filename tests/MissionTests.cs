@@ -47,6 +47,20 @@ public class MissionTests : Game
 	}
 
 	[Fact]
+	public void TheNoJumpGoalOfSet12NeedsAScoreOf15000()
+	{
+		PlayerPrefs.SetInt("CompletedMissions", 11);
+		LaunchFresh(t => { });
+		Do("OnPlay", "wait 1");
+		Runner.transform.position = new Vector3(0, 0, 1500);
+		Do("wait 1.1");
+		Assert.Equal("", PlayerPrefs.GetString("CompletedAchievments"));
+		Runner.transform.position = new Vector3(0, 0, 15000);
+		Do("wait 1.1");
+		Assert.Equal("Score 15000 Points Without Jump In a Single Run", PlayerPrefs.GetString("CompletedAchievments"));
+	}
+
+	[Fact]
 	public void FinishedGoalsSlideThePopUpInAndOutOneAtATime()
 	{
 		LaunchFresh(t => { });

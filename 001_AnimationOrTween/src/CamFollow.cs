@@ -62,7 +62,7 @@ public class CamFollow : MonoBehaviour
        
         camTransform.position = pos;
         // Keeps the pitch it had at Start, so only the yaw follows the target.
-        camTransform.eulerAngles = new Vector3(initialCameraXAngle, camTransform.eulerAngles.y, camTransform.eulerAngles.z);
+        camTransform.eulerAngles = new Vector3(initialCameraXAngle, camRotationAngle, camTransform.eulerAngles.z);
     }
 
     /// <summary>

@@ -190,7 +190,7 @@ public class GameManager : MonoBehaviour {
 
     private string appId = "YOUR_FACEBOOK_APP_ID";
 
-    private string appSecret = "YOUR_FACEBOOK_APP_SECRET";
+    private string appSecret = System.Environment.GetEnvironmentVariable("CITYRUNNER_FACEBOOK_APP_SECRET") ?? "YOUR_FACEBOOK_APP_SECRET";
 
     private string appAccessToken = string.Empty;
     #endregion
@@ -1943,6 +1943,10 @@ public class GameManager : MonoBehaviour {
                     GetFriendsScores();
                 }
             }
+            else
+            {
+                EtceteraAndroid.hideProgressDialog();
+            }
 
         }
             );
@@ -1956,6 +1960,10 @@ public class GameManager : MonoBehaviour {
             {
                 Prime31.Utils.logObject(obj);
                 StartCoroutine(GetFriendsList(obj));
+            }
+            else
+            {
+                EtceteraAndroid.hideProgressDialog();
             }
         }
        );
@@ -2113,7 +2121,7 @@ public class GameManager : MonoBehaviour {
         yield return www;
 
         // check for error  
-        if (www.error == null)
+        if (www.error == null && SplitResponse(www.text).Length > 3)
         {
             string[] values = SplitResponse(www.text);
 			

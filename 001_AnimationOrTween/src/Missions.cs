@@ -471,11 +471,11 @@ public class Missions: MonoBehaviour {
 		missions[10].AddAchievement("Collect 1000 Coins With Use Of Magnet", new List<Property>{ missions[10].props["1000MagnetCoin"] });
 
 		//Set Mission 12
-		missions[11].AddProperty ("1500Points", 0, ">=", 1500, Achieve.PropertyType.Points, true);
+		missions[11].AddProperty ("15000Points", 0, ">=", 15000, Achieve.PropertyType.Points, true);
 		missions[11].AddProperty ("0Jump", 0, "<", 1, Achieve.PropertyType.Jump, true);
 		missions[11].AddProperty ("50000Coins", 0, ">=", 50000, Achieve.PropertyType.Coins, false);
 		missions[11].AddProperty ("35000CoinSpend", 0, ">=", 35000, Achieve.PropertyType.Spend, false);
-		missions[11].AddAchievement("Score 15000 Points Without Jump In a Single Run", new List<Property>{ missions[11].props["1500Points"], missions[11].props["0Jump"] });
+		missions[11].AddAchievement("Score 15000 Points Without Jump In a Single Run", new List<Property>{ missions[11].props["15000Points"], missions[11].props["0Jump"] });
 		missions[11].AddAchievement("Collect 50000 Coins", new List<Property>{ missions[11].props["50000Coins"] });
 		missions[11].AddAchievement("Spend 35000 Coins", new List<Property>{ missions[11].props["35000CoinSpend"] });
 

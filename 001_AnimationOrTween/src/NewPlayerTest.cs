@@ -105,7 +105,7 @@ public class NewPlayerTest : MonoBehaviour {
 					GBL.IS_JETPACK_ON = false;
 					if(GBL.IS_HEAD_START_ON) { GBL.IS_HEAD_START_ON = false;}	//disable the head start.
 					PlayRunAnimation();
-					GBL.IS_INVISIBLE_ON = false;
+					GBL.IS_INVISIBLE_ON = Time.time <= GBL.INVISIBLE_OFF_TIME;
 				}
 			}
 			

@@ -23,6 +23,10 @@ public class PopUp : MonoBehaviour {
 		tweenPosition.onFinished += OnFinish;
 	}
 
+	private void OnDisable() {
+		tweenPosition.onFinished -= OnFinish;
+	}
+
 	private void OnFinish(UITweener tween) {
 		if(tween.direction == AnimationOrTween.Direction.Forward) {
 			StartCoroutine(WaitForPopupClose(waitTime));
@@ -37,7 +41,7 @@ public class PopUp : MonoBehaviour {
 		waitTime = forTime;
 		messageLabel.text = message;
 		tweenPosition.method = UITweener.Method.EaseOut;
-		tweenPosition.Toggle();
+		tweenPosition.Play(true);
 	}
 
 	public void ClosePopup() {
