@@ -278,7 +278,7 @@ public class NewPlayerTest : MonoBehaviour {
 		if (!GBL.GAME_OVER) {
 			if (slide) {
 				animation.CrossFade("SlideEnd");
-				PlayRunAnimation();
+				animation.CrossFadeQueued(GBL.IS_GOLDENBOOTS_ON ? "GoldenRun" : "Running");
 				slide = false;
 			}
 		}

@@ -23,6 +23,8 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int targetFrameRate = -1;
+		/// <summary>The stand-in plays the Android phone the game is built for.</summary>
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		/// <summary>Reloads the scene at the end of the frame; the host's loader builds it again.</summary>
 		public static void LoadLevel(int index) { Host.pendingLevel = index; }
 		public static void Quit() { Debug.Log("[application] quit"); Host.quitRequested = true; }
@@ -32,6 +34,8 @@ namespace UnityEngine
 			get { return NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
 		}
 	}
+
+	public enum RuntimePlatform { Android }
 
 	public static class SystemInfo
 	{
@@ -174,7 +178,7 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		string playing;
+		string playing, queued;
 
 		public AnimationState this[string name]
 		{
@@ -195,9 +199,12 @@ namespace UnityEngine
 		{
 			this[name].time = 0;
 			playing = name;
+			queued = null;
 			return true;
 		}
 		public void CrossFade(string name) { if (playing != name) Play(name); }
+		/// <summary>Plays the state once the one playing ends.</summary>
+		public AnimationState CrossFadeQueued(string name) { if (playing == null) Play(name); else queued = name; return this[name]; }
 		public void Stop() { playing = null; }
 		public bool IsPlaying(string name) { return playing == name; }
 		public bool isPlaying { get { return playing != null; } }
@@ -207,7 +214,9 @@ namespace UnityEngine
 			if (playing == null) return;
 			AnimationState s = this[playing];
 			s.time += dt * Math.Abs(s.speed);
-			if (s.time >= s.length) playing = null;
+			if (s.time < s.length) return;
+			playing = null;
+			if (queued != null) Play(queued);
 		}
 
 		public override string ToString() { return playing ?? "(stopped)"; }
