@@ -151,8 +151,6 @@ public class Achieve
         }
         else if( prop is List<Property> )
         {
-            List<Property> _props = (List<Property>)prop;
-
             return false;
         }
 

@@ -38,8 +38,7 @@ IEnumerator Request()
 		}
 		var response = www.text;
 			var obj = Json.Deserialize(response) as IDictionary;
-			var search = obj as IDictionary;
-			var allData =  search["data"] as IList;
+			var allData =  obj["data"] as IList;
 			
 			foreach(IDictionary data in allData)
 			{

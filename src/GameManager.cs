@@ -23,7 +23,7 @@ public class GameManager : MonoBehaviour {
     public GameObject gameOverFacebook, scorer;
 
     public GameObject friendsPanel, facebookConnectParent, facebookFriendsListParent;
-    private List<UnityEngine.GameObject> friendsUIList = new List<UnityEngine.GameObject>();
+    private List<GameObject> friendsUIList = new List<GameObject>();
 
     public GameObject inGamePanel;
     public UILabel score, coins, scoreMultiplier;
@@ -420,7 +420,7 @@ public class GameManager : MonoBehaviour {
     {
         homePanel.SetActive(false);
         gameOverPanel.SetActive(false);
-        if (!bool.Parse(PlayerPrefs.GetString("FacebookConnect").ToString()))
+        if (!bool.Parse(PlayerPrefs.GetString("FacebookConnect")))
         {
             facebookConnectParent.SetActive(true);
 
@@ -677,7 +677,7 @@ public class GameManager : MonoBehaviour {
         json.WriteJsonData(gameTemplate);
     }
 
-    void SetUpgradesInfo(bool isUpgraded = default(bool), int upgradeValue = default(int))
+    void SetUpgradesInfo(bool isUpgraded = false, int upgradeValue = 0)
     {
         if (isUpgraded)
         {
@@ -1824,7 +1824,7 @@ public class GameManager : MonoBehaviour {
     public void PostScore(string userId, int score)
     {
         if (userId != null)
-            Facebook.instance.postScore(userId, score, (System.Action<bool>)delegate (bool state)
+            Facebook.instance.postScore(userId, score, delegate (bool state)
             {
             });
     }
@@ -1895,18 +1895,18 @@ public class GameManager : MonoBehaviour {
             if (error == null)
             {
                 isFreidnsConnected = true;
-                System.Collections.IDictionary user = (System.Collections.IDictionary)result;
+                IDictionary user = (IDictionary)result;
                 me.id = user["id"].ToString();
                 me.firstName = user["first_name"].ToString();
                 me.lastName = user["last_name"].ToString();
 
                 if (user.Contains("scores"))
                 {
-                    System.Collections.IDictionary scores = (System.Collections.IDictionary)user["scores"];
-                    System.Collections.IList scoreData = (System.Collections.IList)scores["data"];
+                    IDictionary scores = (IDictionary)user["scores"];
+                    IList scoreData = (IList)scores["data"];
                     if (scoreData.Count > 0)
                     {
-                        System.Collections.IDictionary data = (System.Collections.IDictionary)scoreData[0];
+                        IDictionary data = (IDictionary)scoreData[0];
                         if (data.Contains("score"))
                             me.score = int.Parse(data["score"].ToString());
                         else me.score = 0;
@@ -1915,9 +1915,9 @@ public class GameManager : MonoBehaviour {
                 }
                 else me.score = 0;
 
-                System.Collections.IDictionary permissions = (System.Collections.IDictionary)user["permissions"];
-                System.Collections.IList permissionData = (System.Collections.IList)permissions["data"];
-                System.Collections.IDictionary publishData = (System.Collections.IDictionary)permissionData[0];
+                IDictionary permissions = (IDictionary)user["permissions"];
+                IList permissionData = (IList)permissions["data"];
+                IDictionary publishData = (IDictionary)permissionData[0];
                 if (publishData.Contains("publish_actions"))
                 {
                     if (int.Parse(publishData["publish_actions"].ToString()) == 1)
@@ -1973,15 +1973,15 @@ public class GameManager : MonoBehaviour {
     IEnumerator GetFriendsList(object friends)
     {
         facebookFriends.Clear();
-        System.Collections.IDictionary search = (System.Collections.IDictionary)friends;
-        System.Collections.IList allData = (System.Collections.IList)search["data"];
-        foreach (System.Collections.IDictionary data in allData)
+        IDictionary search = (IDictionary)friends;
+        IList allData = (IList)search["data"];
+        foreach (IDictionary data in allData)
         {
             if (data.Contains("scores"))
             {
-                System.Collections.IDictionary scores = (System.Collections.IDictionary)data["scores"];
-                System.Collections.IList scoreData = (System.Collections.IList)scores["data"];
-                System.Collections.IDictionary score = (System.Collections.IDictionary)scoreData[0];
+                IDictionary scores = (IDictionary)data["scores"];
+                IList scoreData = (IList)scores["data"];
+                IDictionary score = (IDictionary)scoreData[0];
                 facebookFriends.Add(new FacebookUser(data["id"].ToString(), data["first_name"].ToString(), string.Empty, string.Empty, int.Parse(score["score"].ToString())));
             }
         }

@@ -166,7 +166,7 @@ public class Missions: MonoBehaviour {
     /// Polls the current mission once a second until every mission is done. It also writes the
     /// saved state when a run ends.
     /// </summary>
-    public System.Collections.IEnumerator CheckForMissions() {
+    public IEnumerator CheckForMissions() {
         
         // All fifteen missions were already finished in an earlier session; indexing
         // missions[runningMission] would run past the array.

@@ -319,8 +319,7 @@ public class NewPlayerTest : MonoBehaviour {
 		StartCoroutine(Slide());
 	}
 
-	private 
-	void PlayerTrip() {
+	private void PlayerTrip() {
 		if(!isTripped) {
 			Camera.main.gameObject.SendMessage("ShakeCamera");
 			nxtTripTime = Time.time + 10;

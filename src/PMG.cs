@@ -117,9 +117,9 @@ public class PMG : MonoBehaviour {
 		Transform vehiclesPoints = go.transform.GetChild(1);
 		
 		//for car.
-		Transform cp = vehiclesPoints.Find("CarPos") as Transform;
+		Transform cp = vehiclesPoints.Find("CarPos");
 		//for bus.
-		Transform bp = vehiclesPoints.Find("BusPos") as Transform;
+		Transform bp = vehiclesPoints.Find("BusPos");
 
 		if(flag) {
 			if(cp != null) {
@@ -198,12 +198,12 @@ public class PMG : MonoBehaviour {
 			int tmp;
 			int b = 0;
 			for(int i = 0; i < no; i ++) {
-				tmp = UnityEngine.Random.Range(0, coins.Length);
+				tmp = Random.Range(0, coins.Length);
 				
 				//get a new index if the index is same.
 				if(no > 1) {
 					while(b == tmp) {
-						tmp = UnityEngine.Random.Range(0, coins.Length);
+						tmp = Random.Range(0, coins.Length);
 					}
 					
 					b = tmp;
